@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class LiftFloorMarker : MonoBehaviour {
+
+  public Lift.Floor floor;
+}
