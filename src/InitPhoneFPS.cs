@@ -9,5 +9,6 @@ public class InitPhoneFPS : MonoBehaviour
 
     void Awake()
     {
+        Application.targetFrameRate = FrameRate;
     }
 }

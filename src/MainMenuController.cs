@@ -59,7 +59,7 @@ public class MainMenuController : MonoBehaviour {
 		// The enum member name, e.g. "German", is used as the language name, so member names must
 		// match the names the translation data uses.
 		var germanLang = new Language(lang.ToString(), csvReader);
-		localization.SetActiveLanguage(germanLang, runInit:true);
+		localization.SetActiveLanguage(germanLang, isGlobal:true);
 	}
 
 

@@ -202,6 +202,7 @@ public class TransportInteraction : DefaultInteractionController {
         PhaseOutObject(actor.gameObject);
         SynchFacingDirections(actor, this.actor);
         ParentObject(actor.gameObject);
+        actor.transform.position = CalculateTransportPosition(actor, transportPosition);
     }
 
     /// <summary>
@@ -211,6 +212,9 @@ public class TransportInteraction : DefaultInteractionController {
     protected virtual void PrepareItemForLifting(GameObject item) {
         PhaseOutObject(item);
         ParentObject(item);
+        foreach (Component behaviour in item.GetComponents(typeof(ILiftBehaviour))) {
+            ((ILiftBehaviour)behaviour).HandleLift();
+        }
     }
 
     /// <summary>
@@ -221,6 +225,9 @@ public class TransportInteraction : DefaultInteractionController {
     protected virtual void PrepareObjectForDrop(GameObject transportedObject) {
         UnparentObject(transportedObject);
         PhaseInObject(transportedObject);
+        foreach (Component behaviour in transportedObject.GetComponents(typeof(IDropBehaviour))) {
+            ((IDropBehaviour)behaviour).HandleDrop();
+        }
     }
 
     /// <summary>

@@ -1,0 +1,7 @@
+/// <summary>
+/// A conversation that the panel completes once its last line is over.
+/// </summary>
+public interface IConversation
+{
+    void CompleteConversation();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Runs when the conversation it is set on is over.
+/// </summary>
+public interface IConversationCompleteBehaviour
+{
+    void Execute();
+}
