@@ -24,7 +24,7 @@ namespace UnityEngine
                 if (isEnabled == value) return;
                 isEnabled = value;
                 if (!awoken || destroyed || !gameObject.activeInHierarchy) return;
-                if (this is MonoBehaviour) ((MonoBehaviour)this).Call(value ? "OnEnable" : "OnDisable");
+                if (this is MonoBehaviour) ((MonoBehaviour)this).SetLive(value);
             }
         }
 
@@ -44,6 +44,7 @@ namespace UnityEngine
         private static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
         internal readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal bool started;
+        private bool live;
 
         internal override void OnActivated()
         {
@@ -52,14 +53,22 @@ namespace UnityEngine
                 awoken = true;
                 Call("Awake");
             }
-            if (enabled && !destroyed && gameObject.activeInHierarchy) Call("OnEnable");
+            if (enabled && !destroyed && gameObject.activeInHierarchy) SetLive(true);
         }
 
         /// <summary>Deactivating the object disables its scripts and stops their coroutines.</summary>
         internal override void OnDeactivated()
         {
-            if (awoken && enabled) Call("OnDisable");
+            SetLive(false);
             StopAllCoroutines();
+        }
+
+        /// <summary>OnEnable when the script comes alive, OnDisable only when it had.</summary>
+        internal void SetLive(bool value)
+        {
+            if (live == value) return;
+            live = value;
+            Call(value ? "OnEnable" : "OnDisable");
         }
 
         /// <summary>Calls the named method, private or not, declared on this class or its bases.</summary>
