@@ -84,7 +84,8 @@ public class Level
         {
             m.walkSound = Clip(name + " walk");
             m.jumpSounds = new[] { Clip(name + " jump") };
-            m.jumpSource = m.crawlSource = source;
+            m.jumpSource = source;
+            m.crawlSource = Add<AudioSource>(Obj("CrawlSound", go.transform));
             m.crawlClip = Clip(name + " crawl");
         };
         if (name == Actor.Name.Mai)

@@ -26,6 +26,7 @@ public static class Program
         BoxCollider2D key = Level.Add<BoxCollider2D>(keyObject, b => b.isTrigger = true);
         Level.Add<DoorKey>(keyObject, k => { k.targetLock = Door.Lock.One; k.keyCollectSound = new[] { Level.Clip("key") }; });
 
+        GameObject completeSound = Level.Obj("LevelCompleteSound");
         GameObject doorObject = Level.Obj("Door", null, x: 6f);
         BoxCollider2D door = Level.Add<BoxCollider2D>(doorObject, b => b.isTrigger = true);
         Level.Add<Door>(doorObject, d =>
@@ -33,10 +34,9 @@ public static class Program
             d.myLock = Door.Lock.One;
             d.levelToLoad = "P1.2";
             d.openDoorClip = Level.Clip("door opens");
-            d.LevelCompleteSource = doorObject.GetComponent<AudioSource>();
-            d.LevelCompleteSource.clip = Level.Clip("level complete", 1f);
+            d.LevelCompleteSource = Level.Add<AudioSource>(completeSound, s => s.clip = Level.Clip("level complete", 1f));
         });
-        foreach (GameObject go in new[] { talk, keyObject, doorObject }) go.SetActive(true);
+        foreach (GameObject go in new[] { talk, keyObject, completeSound, doorObject }) go.SetActive(true);
 
         Application.LoadLevel("P1.1");
         level.Start();

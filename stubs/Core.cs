@@ -268,24 +268,37 @@ namespace UnityEngine
 
         /// <summary>
         /// Destroys components as Unity does at the end of a frame: OnDisable for the enabled ones
-        /// on active objects, then OnDestroy for those that woke, then they are gone.
+        /// on active objects, then OnDestroy for those that woke, then they are gone. As in Unity,
+        /// an exception in one of those is logged and the rest go on.
         /// </summary>
         internal static void DestroyAll(List<Component> doomed)
         {
             doomed = doomed.Where(c => !c.destroyed).ToList();
             foreach (Behaviour b in doomed.OfType<Behaviour>())
             {
-                if (!b.destroyed && b.gameObject.activeInHierarchy) b.OnDeactivated();
+                if (!b.destroyed && b.gameObject.activeInHierarchy) Logged(b.OnDeactivated);
             }
             foreach (MonoBehaviour mb in doomed.OfType<MonoBehaviour>())
             {
-                if (!mb.destroyed && mb.awoken) mb.Call("OnDestroy");
+                if (!mb.destroyed && mb.awoken) Logged(() => mb.Call("OnDestroy"));
             }
             foreach (Component c in doomed)
             {
                 c.destroyed = true;
                 c.gameObject.components.Remove(c);
                 if (c is MonoBehaviour) MonoBehaviour.all.Remove((MonoBehaviour)c);
+            }
+        }
+
+        private static void Logged(Action callback)
+        {
+            try
+            {
+                callback();
+            }
+            catch (Exception e)
+            {
+                Debug.LogError(e.GetType().Name + ": " + e.Message);
             }
         }
     }

@@ -7,7 +7,7 @@ public class ActorTests : GameTest
 {
     static void Walk(float x) { Input.SetAxis("Horizontal", x); Engine.Step(); }
     static void Press(string button) { Input.PressButton(button); Engine.Step(); }
-    static bool Played(Component c, string clip) { return c.GetComponent<AudioSource>().played.Any(p => p.name == clip); }
+    static bool Played(Component c, string clip) { return c.GetComponentsInChildren<AudioSource>().Any(s => s.played.Any(p => p.name == clip)); }
 
     static T Area<T>(string name, string tag = "Untagged", Action<T> setup = null) where T : Component
     {

@@ -68,14 +68,12 @@ public class LevelTests : GameTest
         for (int i = 0; i < 3; i++)
         {
             GameObject go = Level.Obj("SceneManager");
-            SceneManager sm = Level.Add<SceneManager>(go, s =>
+            Level.Add<SceneManager>(go, s =>
             {
                 if (i != 0) s.pauseMenu = Level.Add<PauseMenuController>(go);
                 if (i != 1) s.input = Level.Add<KeyboardAndTouchInput>(go);
             });
             Assert.Equal(msg[i], Assert.Throws<Exception>(() => go.SetActive(true)).Message);
-            // the stand-in runs OnDisable though OnEnable never ran; it needs the actors
-            typeof(SceneManager).GetField("actors", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(sm, new Dictionary<Actor.Name, Actor>());
             Engine.UnloadAll();
         }
         level.AddActor(Actor.Name.Melissa, 0f);
