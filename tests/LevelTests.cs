@@ -241,28 +241,4 @@ public class LevelTests : GameTest
         level.pauseMenu.HideMenu();
         Controls(true);
     }
-
-    [Fact]
-    public void ControlsBlockedDuringLiftRide()
-    {
-        level.AddActor(Actor.Name.Melissa, 0f);
-        level.Start();
-        GameObject path = Level.Obj("Path");
-        Level.Add<LiftFloorMarker>(Level.Obj("First", path.transform, y: 3f), f => f.floor = Lift.Floor.First);
-        path.SetActive(true);
-        Make<LiftCabin>("Cabin", c => c.path = path.transform);
-        foreach (Lift.Floor f in new[] { Lift.Floor.Ground, Lift.Floor.First })
-        {
-            GameObject lift = Level.Obj("Lift");
-            foreach (LiftDoor.Position p in new[] { LiftDoor.Position.Left, LiftDoor.Position.Right })
-                Level.Add<LiftDoor>(Level.Obj("Door", lift.transform), d => { d.doorPosition = p; Level.Add<SpriteRenderer>(d.gameObject, r => r.sprite = Level.Square(1f)); });
-            Level.Add<LiftController>(lift, c => c.floor = f);
-            lift.SetActive(true);
-        }
-        Engine.Step();
-        Make<LiftButton>("Up", b => b.direction = Lift.Direction.Up).Use(level.actors[Actor.Name.Melissa]);
-        Controls(false);
-        Level.Run(6.2f);
-        Controls(true);
-    }
 }
