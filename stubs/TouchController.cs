@@ -45,9 +45,10 @@ public class TouchZone : TouchControl
         pressedFrame = Time.frameCount + 1;
     }
 
+    /// <summary>Only a shown and enabled zone can be pressed.</summary>
     public bool JustPressed
     {
-        get { return pressedFrame == Time.frameCount; }
+        get { return visible && enabled && pressedFrame == Time.frameCount; }
     }
 }
 
