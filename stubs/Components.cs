@@ -65,8 +65,7 @@ namespace UnityEngine
 
     public enum TextureFormat
     {
-        ARGB32 = 5,
-        RGBA32 = 4
+        ARGB32 = 5
     }
 
     public class Texture2D : Object
