@@ -85,6 +85,8 @@ public abstract class AbstractVisualGuide : MonoBehaviour, IConversationComplete
             // Fades in over 0.3 s while growing from 1.5 times the initial scale over 0.7 s.
             // iTween calls oncomplete by name through SendMessage, so the method name must stay in
             // sync.
+            // Reset first, since a stop during an earlier loop may have left the scale changed.
+            transform.localScale = initScale;
             iTween.FadeTo(this.gameObject, iTween.Hash("name", "Boot", "alpha", 1f, "time", 0.3f));
             iTween.ScaleFrom(this.gameObject, iTween.Hash("name", "Scale", "x", this.initScale.x * 1.5f, "y", this.initScale.y * 1.5f, "time", 0.7f, "easetype", "easeOutBack", "oncomplete", "HandleBootUpComplete"));
         }

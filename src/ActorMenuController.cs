@@ -115,6 +115,7 @@ public class ActorMenuController : MonoBehaviour, IActorMenu
 
     void OnDestroy()
     {
+        SceneManager.ActorChanged -= HandleActorChanged;
         actorButtons.Clear();
     }
 }

@@ -76,7 +76,7 @@ public class ContainerController : MonoBehaviour, IAlterable
             countCollision++;
 
             // Exact match: the conversation plays on the third hit only, not on later ones.
-            if (countCollision == 3)
+            if (countCollision == 3 && closeContainerConvo != null)
             {
                 	closeContainerConvo.PlayConversation(Actor.Name.None);
             }

@@ -43,7 +43,7 @@ public class ConversationPanelController : MonoBehaviour
 			Debug.LogError ("No Animator found on " + this.name);
 
 		source = GetComponent <AudioSource>();
-		if (anim == null)
+		if (source == null)
 			Debug.LogError ("No AudioSource found on " + this.name);
 
 		conversationText = GetComponentInChildren <Text>();

@@ -8,7 +8,8 @@ using System.Collections.Generic;
 public class CrossingDetector : MonoBehaviour, ISwitchListener {
 
 	/// <summary>
-	/// Names rather than colliders are stored, so an actor with several colliders counts once.
+	/// An actor's name is stored once per collider inside, so an actor with several colliders stays
+	/// listed until its last collider leaves.
 	/// </summary>
 	List<Actor.Name> colliding = new List<Actor.Name>();
 
@@ -35,9 +36,7 @@ public class CrossingDetector : MonoBehaviour, ISwitchListener {
 
 		Actor[] actors = other.gameObject.GetComponentsInChildren<Actor>();
 		foreach (var actor in actors) {
-			if (!colliding.Contains(actor.actorName)) {
-				colliding.Add(actor.actorName);
-			}
+			colliding.Add(actor.actorName);
 		}
 
 		if (currentNumber == 0 && colliding.Count > 0) {

@@ -26,7 +26,7 @@ public class CsvReader : ICsvReader
                 TextAssetName));
         }
 
-        var lines = textAsset.text.Split('\n');
+        var lines = textAsset.text.TrimEnd('\r', '\n').Split('\n');
         var header = lines[0].Split(';');
 
         //Get index from column in which the passed string is located.
@@ -38,7 +38,7 @@ public class CsvReader : ICsvReader
         }
 
         //Iterate through the lines and add the values to the string-list.
-        for (var i = 1; i < lines.Count() - 1; i++)
+        for (var i = 1; i < lines.Count(); i++)
         {
             var values = lines[i].Split(';');
 

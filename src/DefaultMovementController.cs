@@ -148,6 +148,7 @@ public class DefaultMovementController : BasicBehaviorController
         else
         {
             StopMoveSound();
+            StopCrawlSound();
         }
 
         moveSpeed = speed;
@@ -170,7 +171,7 @@ public class DefaultMovementController : BasicBehaviorController
     /// </summary>
     public void PlayCrawlSound()
     {
-        source.Stop();
+        StopMoveSound();
         if (crawlSource != null && crawlClip != null && !crawlSource.isPlaying)
         {
             crawlSource.clip = crawlClip;
@@ -230,7 +231,7 @@ public class DefaultMovementController : BasicBehaviorController
         StopMoveSound();
         rigidbody2D.AddForce(new Vector2(0f, jumpForce));
         if (jumpSource != null && jumpSounds.Length > 0) {
-            source.Stop();
+            StopMoveSound();
             int option = Random.Range(0, jumpSounds.Length);
             jumpSource.PlayOneShot(jumpSounds[option]);
         }
@@ -247,6 +248,7 @@ public class DefaultMovementController : BasicBehaviorController
     private void HandleExitTunnel()
     {
         crawling = false;
+        StopCrawlSound();
     }
 
     /// <summary>

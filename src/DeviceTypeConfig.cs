@@ -57,9 +57,11 @@ public static class DeviceTypeConfig
 				Debug.Log("Currently used device type: " + SystemInfo.deviceType);
 				mobOs = MobileOsEnum.NoHandheld;
 			}
-			
-			Debug.Log("Devicetype Android");
-			mobOs = MobileOsEnum.Android;
+			else
+			{
+				Debug.Log("Devicetype Android");
+				mobOs = MobileOsEnum.Android;
+			}
 
 
 			return mobOs;

@@ -36,11 +36,10 @@ public class LiftButton : MonoBehaviour, ISwitch {
       return;
     }
 
-    isOccupied = true;
-
     Lift.Floor targetFloor = Lift.GetTargetFloor(LiftCabin.currentFloor, direction);
     Debug.Log("Target Floor: " + targetFloor);
     if (targetFloor != LiftCabin.currentFloor) {
+      isOccupied = true;
       Action<Lift.Floor, Lift.Direction> handler = SendLift;
       if (handler != null) { handler(targetFloor, direction); }
     }

@@ -17,7 +17,7 @@ public class Localization : MonoBehaviour
     {
         German,
         French,
-        Italien,
+        Italian,
         English
     }
 

@@ -89,6 +89,8 @@ public class PauseMenuController : MonoBehaviour {
 			pauseEvent();
 		}
 
+		// A hide shortly before leaves DisableOverlay pending, which would turn the overlay off again.
+		StopAllCoroutines();
 		overlay.SetActive(true);
 		overlayAnim.SetBool("FadeIn", true);
 	}

@@ -137,8 +137,11 @@ public class PictureController : MonoBehaviour, IAlterable
 
     void OnDestroy()
     {
-        source.Stop();
-        source.clip = null;
-        Destroy(source);
+        if (source != null)
+        {
+            source.Stop();
+            source.clip = null;
+            Destroy(source);
+        }
     }
 }

@@ -18,7 +18,7 @@ public class PlayActorRestrictedConversationOnEnter : PlayConversationOnEnter
 			foreach (Actor actor in actors) 
 			{
 				if (actor.actorName == name) {
-					base.PlayConversation(actors, numActorsInTrigger);
+					base.PlayConversation(new List<Actor> { actor }, numActorsInTrigger);
 					return;
 				}
 			}

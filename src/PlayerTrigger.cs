@@ -58,7 +58,6 @@ public class PlayerTrigger : MonoBehaviour
 	protected void OnTriggerEnter2D (Collider2D other) {
 		if (other.tag == "Player") {
 			var actors = ActorUtil.GetAllActors(other.gameObject);
-			var actorToEnterTrigger = new List<Actor>();
 
 			foreach (var actor in actors)
 			{
@@ -66,13 +65,13 @@ public class PlayerTrigger : MonoBehaviour
 				// fire enter again.
 				if (!ActorsInTriggerList.Contains(actor.actorName))
 				{
+					var actorToEnterTrigger = new List<Actor>();
 					ActorsInTriggerList.Add(actor.actorName);
 					actorToEnterTrigger.Add(actor);
 					
 					if (enterTriggerDelegate != null)
 					{
-						// Called once per newly entered actor. The list grows during the loop, so
-						// two new actors give one call with one entry, then one call with two.
+						// Called once per newly entered actor, with a list holding that actor alone.
 						enterTriggerDelegate(actorToEnterTrigger, ActorsInTriggerList.Count);
 					}
 					
@@ -89,13 +88,13 @@ public class PlayerTrigger : MonoBehaviour
 		if (other.tag == "Player") {
 
 			var actors = ActorUtil.GetAllActors(other.gameObject);
-			var actorToExitTrigger = new List<Actor>();
 			
 			foreach (var actor in actors)
 			{
 				// Exit is only reported for names recorded on enter.
 				if (ActorsInTriggerList.Contains(actor.actorName))
 				{
+					var actorToExitTrigger = new List<Actor>();
 					ActorsInTriggerList.Remove(actor.actorName);
 					actorToExitTrigger.Add(actor);
 				

@@ -15,7 +15,7 @@ public class ReadTable
     public string TextAssetName { get; set; }
 
     /// <summary>
-    /// Returns every row whose first column contains key, in file order. Throws if the asset is
+    /// Returns every row whose trimmed first column equals key, in file order. Throws if the asset is
     /// missing or if no row matches, so callers never get an empty list.
     /// </summary>
     public List<ConversationTable> ReadConversation(string key)
@@ -29,12 +29,11 @@ public class ReadTable
         {
             throw new FileNotFoundException("Text-Asset File (*.csv) " + TextAssetName + " could not be loaded!");
         }
-            // The loop stops one line early, so the file must end with a line break or its last
-            // data row is never read.
-            var lines = textAsset.text.Split('\n');
+            // Trailing line breaks are cut first, so the last data row is read with or without one.
+            var lines = textAsset.text.TrimEnd('\r', '\n').Split('\n');
 
-        //Skip header, do not read last line since it is empty and contains only \r  
-        for (int i = 1; i < lines.Count() - 1; i++)
+        //Skip header
+        for (int i = 1; i < lines.Count(); i++)
         {
             var columns = lines[i].Split(';');
 
@@ -45,8 +44,8 @@ public class ReadTable
                 throw new Exception("The conversation tables row count is invalid!");
             }
 
-            // Substring match: key "A1" also selects rows keyed "A10".
-            if (!columns[0].Contains(key))
+            // Whole-key match on the trimmed key, so key "A1" does not select rows keyed "A10".
+            if (columns[0].Trim() != key)
             {
                 continue;
             }

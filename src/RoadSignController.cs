@@ -109,8 +109,11 @@ public class RoadSignController : MonoBehaviour, IAlterable
 
     void OnDestroy()
     {
-        source.Stop();
-        source.clip = null;
-        Destroy(source);
+        if (source != null)
+        {
+            source.Stop();
+            source.clip = null;
+            Destroy(source);
+        }
     }
 }

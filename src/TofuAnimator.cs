@@ -39,7 +39,7 @@ public class TofuAnimator : MonoBehaviour
         anim.SetBool("Walking", true);
 
         iTween.MoveTo(gameObject, iTween.Hash(
-            "x",targetPosition.position.x,
+            "x",targetPosition != null ? targetPosition.position.x : transform.position.x,
             "time", walkTime,
             "easetype","linear",
             "oncomplete","HandleWalkComplete"));

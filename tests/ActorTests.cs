@@ -102,6 +102,23 @@ public class ActorTests : GameTest
         Assert.True(mai.rigidbody2D.velocity.y > 0f);
     }
 
+    [Fact] // Awake allows a mover without its own AudioSource; it still crawls and jumps with its other sources
+    public void MoverWithoutItsOwnAudioSourceCrawlsAndJumps()
+    {
+        Actor mai = Start(Actor.Name.Mai);
+        var d = mai.movementController;
+        GameObject go = Level.Obj("Mover");
+        Level.Add<Rigidbody2D>(go);
+        var mover = Level.Add<DefaultMovementController>(go, m => { m.jumpSounds = d.jumpSounds; m.jumpSource = d.jumpSource; m.crawlSource = d.crawlSource; m.crawlClip = d.crawlClip; });
+        mover.SetAnimator(Level.Add<Animator>(go));
+        go.SetActive(true);
+        Level.Enter(mai, Area<BoxCollider2D>("Tunnel", "Tunnel"));
+        mover.grounded = true;
+        mover.SetMoveSpeed(1f);
+        mover.Jump();
+        Assert.True(Played(mai, "Mai crawl") && Played(mai, "Mai jump"));
+    }
+
     [Fact]
     public void JumpButtonMakesAGroundedActorJump()
     {

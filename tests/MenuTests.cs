@@ -131,18 +131,18 @@ public class MenuTests : GameTest
     [Fact]
     public void SceneStartTakesDeviceLanguageAndTranslatesByKey()
     {
-        Application.systemLanguage = SystemLanguage.French;
+        Application.systemLanguage = SystemLanguage.Italian;
         Localization loc = Make<Localization>();
         Engine.Step();
         Application.systemLanguage = SystemLanguage.English;
-        Assert.Equal("French", loc.ActiveLanguage);
-        Assert.Equal("Salut Achim !", loc.Translate("Example_1"));
+        Assert.Equal("Italian", loc.ActiveLanguage);
+        Assert.Equal("Ciao Achim!", loc.Translate("Example_1"));
         string s = null;
         loc.Translate("Example_2", ref s);
-        Assert.Equal("Salut Melissa !", s);
+        Assert.Equal("Ciao Melissa!", s);
         var l = new List<string>();
         loc.Translate("NewGame", ref l);
-        Assert.Equal(new[] { "Nouvelle partie" }, l);
+        Assert.Equal(new[] { "Nuova partita" }, l);
     }
 
     [Fact] // unmatched device language: German, stored; the stored one beats the device; Sprache when PreferGlobal is off, not stored
@@ -152,7 +152,7 @@ public class MenuTests : GameTest
         Localization a = Make<Localization>();
         Engine.Step();
         Application.systemLanguage = SystemLanguage.English;
-        Localization b = Make<Localization>("B", x => { x.PreferGlobal = false; x.Sprache = Localization.LanguageEnum.Italien; });
+        Localization b = Make<Localization>("B", x => { x.PreferGlobal = false; x.Sprache = Localization.LanguageEnum.Italian; });
         Localization c = Make<Localization>("C");
         Engine.Step();
         Assert.Equal("German", a.ActiveLanguage);

@@ -149,7 +149,7 @@ public class ObjectTests : GameTest
     [Fact]
     public void SignReadsInFrenchOrElseGermanAndObfuscatesAgain()
     {
-        foreach (string lang in new[] { "French", "Italien" })
+        foreach (string lang in new[] { "French", "Italian" })
         {
             var go = Obj("Sign");
             var sr = Add<SpriteRenderer>(go);

@@ -157,9 +157,12 @@ public class SwitchTests : GameTest
         Assert.Single(b.GetComponent<Animator>().firedTriggers);
         Level.Run(1f);
         var d = det.collider2D;
-        Level.Enter(m, d); Level.Enter(j, d); Level.Exit(m, d);
+        var feet = Level.Add<CircleCollider2D>(m.gameObject);
+        Level.Enter(m, d); d.SendMessage("OnTriggerEnter2D", feet); Level.Enter(j, d); Level.Exit(m, d);
         Assert.True(GreenAfter(10f));
         Level.Exit(j, d);
+        Assert.True(GreenAfter(10f));
+        d.SendMessage("OnTriggerExit2D", feet);
         Assert.True(GreenAfter(9.9f) && !GreenAfter(0.1f));
         b.Use(m);
         Assert.True(GreenAfter(6.9f) && !GreenAfter(0.1f));

@@ -89,6 +89,13 @@ public class TriggerTests : GameTest
         Assert.True(L.touch.GetZone("Action").visible);
     }
 
+    [Fact] // a key takes only its own rows, not those of a longer key that holds it
+    public void ConversationTableTakesOnlyTheWholeKeysRows()
+    {
+        var rows = new ReadTable("conversation-keys").ReadConversation("Talk1");
+        Assert.Equal("Line_1", Assert.Single(rows).MessageCode);
+    }
+
     [Fact]
     public void ConversationTriggerPlaysOnceForListedActorsAfterDelay()
     {
