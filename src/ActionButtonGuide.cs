@@ -46,7 +46,7 @@ public class ActionButtonGuide : PressButtonGuide, IInteraction
         Trigger.ExitLevelEvent -= HandleExitLevelEvent;
     }
 
-    void HandleExitLevelEvent(string arg1, float arg2)
+    void HandleExitLevelEvent(string levelToLoad, float delay)
     {
         StopHinting();
     }

@@ -55,7 +55,7 @@ public class CameraFollow : MonoBehaviour
 
     private void OnEnable()
     {
-        SceneManager.ActorChanged += CharacterOnCharacterHasChangedEvent;
+        SceneManager.ActorChanged += HandleActorChanged;
         PlatformController.PlatformReady += HandlePlateformReady;
         PlatformController.PlatformArrived += HandlePlateformArrived;
         GateLifter.GateUnlocked += HandleGateUnlocked;
@@ -63,13 +63,13 @@ public class CameraFollow : MonoBehaviour
 
     private void OnDisable()
     {
-        SceneManager.ActorChanged -= CharacterOnCharacterHasChangedEvent;
+        SceneManager.ActorChanged -= HandleActorChanged;
         PlatformController.PlatformReady -= HandlePlateformReady;
         PlatformController.PlatformArrived -= HandlePlateformArrived;
         GateLifter.GateUnlocked -= HandleGateUnlocked;
     }
 
-    private void CharacterOnCharacterHasChangedEvent(Actor actor )
+    private void HandleActorChanged(Actor actor )
     {
         StartCameraTween(actor.CameraAnchor);
     }

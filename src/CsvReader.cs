@@ -30,7 +30,7 @@ public class CsvReader : ICsvReader
         var header = lines[0].Split(';');
 
         //Get index from column in which the passed string is located.
-        var index = Array.FindIndex(header, haederstr => haederstr.Contains(headerString));
+        var index = Array.FindIndex(header, column => column.Contains(headerString));
 
         if (index == -1)
         {

@@ -58,8 +58,8 @@ public class MainMenuController : MonoBehaviour {
 		var csvReader = new CsvReader("Translation", "Key");
 		// The enum member name, e.g. "German", is used as the language name, so member names must
 		// match the names the translation data uses.
-		var germanLang = new Language(lang.ToString(), csvReader);
-		localization.SetActiveLanguage(germanLang, isGlobal:true);
+		var language = new Language(lang.ToString(), csvReader);
+		localization.SetActiveLanguage(language, isGlobal:true);
 	}
 
 

@@ -13,16 +13,16 @@ public static class TextureConverter
     public static Texture2D ConvertToPremultipliedAlpha(Texture2D source)
     {
         Debug.LogWarning("Texture2D converter is probabaly deprecated. Let's see if it's still used!");
-        Color[] premultiplied = source.GetPixels();
-        Color[] premult = new Color[premultiplied.Length];
-        for (int i = 0; i < premultiplied.Length; i++)
+        Color[] pixels = source.GetPixels();
+        Color[] premultiplied = new Color[pixels.Length];
+        for (int i = 0; i < pixels.Length; i++)
         {
-            Color temp = premultiplied[i];
-            float alpha = temp.a;
-            premult[i] = new Color(temp.r * alpha, temp.g * alpha, temp.b * alpha, alpha);
+            Color pixel = pixels[i];
+            float alpha = pixel.a;
+            premultiplied[i] = new Color(pixel.r * alpha, pixel.g * alpha, pixel.b * alpha, alpha);
         }
         Texture2D newTex = new Texture2D(source.width, source.height, TextureFormat.ARGB32, false);
-        newTex.SetPixels(premult);
+        newTex.SetPixels(premultiplied);
         newTex.Apply();
         return newTex;
     }
