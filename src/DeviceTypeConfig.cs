@@ -70,11 +70,7 @@ public static class DeviceTypeConfig
 
         private static ScreenSizeEnum DetectScreenSize(MobileOsEnum mobileOs)
         {
-            ScreenSizeEnum screenSizeResult = ScreenSizeEnum.Large;
-			
-			screenSizeResult = CalculateAndroidScreenSize() > LargeInchPerimeter ? ScreenSizeEnum.Large : ScreenSizeEnum.Small;
-
-            return screenSizeResult;
+            return CalculateAndroidScreenSize() > LargeInchPerimeter ? ScreenSizeEnum.Large : ScreenSizeEnum.Small;
         }
 
 
@@ -82,12 +78,12 @@ public static class DeviceTypeConfig
         {
             // Pixels divided by dots per inch gives the side length in inches, e.g. 1080 px at 400
             // dpi is 2.7 in.
-            float widthSquared = DisplayMetricsAndroid.WidthPixels / DisplayMetricsAndroid.XDPI;
-            float heightSquared = DisplayMetricsAndroid.HeightPixels / DisplayMetricsAndroid.YDPI;
+            float widthInches = DisplayMetricsAndroid.WidthPixels / DisplayMetricsAndroid.XDPI;
+            float heightInches = DisplayMetricsAndroid.HeightPixels / DisplayMetricsAndroid.YDPI;
 
             // Pythagoras over the two sides: 2.7 in by 4.8 in gives about 5.5 in, which counts as
             // Large.
-            float diagonalTotalSquared = widthSquared * widthSquared + heightSquared * heightSquared;
+            float diagonalTotalSquared = widthInches * widthInches + heightInches * heightInches;
             return Mathf.Sqrt(diagonalTotalSquared);
         }
 

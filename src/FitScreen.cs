@@ -10,13 +10,11 @@ public class FitScreen : MonoBehaviour
     void Start()
     {
         // Cast before dividing so the ratio is not integer division.
-        _aspectRationDevice = (float)Screen.width / (float)Screen.height;
+        _aspectRationDevice = (float)Screen.width / Screen.height;
 
-        float aspectRationDesign = Levelmap.rect.width / _aspectRationDevice;
+        float mapHeightPixels = Levelmap.rect.width / _aspectRationDevice;
         // Half the view height in units that shows the full map width, assuming 100 pixels per
         // unit. Example: a 1920 px map on a 16:9 screen gives 1080 / 2 / 100 = 5.4.
-        float orthographicSize = aspectRationDesign / 2 / 100;
-
-        MainCamera.orthographicSize = orthographicSize;
+        MainCamera.orthographicSize = mapHeightPixels / 2 / 100;
     }
 }

@@ -105,15 +105,13 @@ public class Localization : MonoBehaviour
 
     public void Translate(string keyInFile, ref List<string> listToTranslate)
     {
-        var index = GetAllIndexes(keyInFile);
-        if (index.Count == 0)
+        var indexes = GetAllIndexes(keyInFile);
+        if (indexes.Count == 0)
         {
             throw new Exception(string.Format("Language key {0} could not be found in CSV-Translation-File.", keyInFile));
         }
 
-        var translatedList = index.Select(index1 => _values[index1]).ToList();
-
-        listToTranslate = translatedList;
+        listToTranslate = indexes.Select(i => _values[i]).ToList();
     }
 
     public void DeleteGlobalLanguageKeys()

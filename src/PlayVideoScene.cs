@@ -7,15 +7,13 @@ public class PlayVideoScene : MonoBehaviour {
 
 	void Start () {
 		Debug.Log("Play video");
-		string vf = ChooseAndPlayVideoFile ();
+		string vf = ChooseVideoFile ();
 		Handheld.PlayFullScreenMovie(vf, Color.black, FullScreenMovieControlMode.CancelOnInput);
 		Application.LoadLevel(LevelToLoad);
 	}
 
-	private string ChooseAndPlayVideoFile()
+	private string ChooseVideoFile()
 	{
-		string vf;
-		vf = VideoFilePhone5;
-		return vf;
+		return VideoFilePhone5;
 	}
 }
