@@ -19,9 +19,9 @@ public class ExitSwitch : Trigger, ISwitch
     {
         base.Awake();
 
-        if (denyConversation != null && denyConversation is ISwitchListener)
+        if (denyConversation != null)
         {
-            _denyConversation = denyConversation as ISwitchListener;
+            _denyConversation = denyConversation;
         }
     }
     #endregion

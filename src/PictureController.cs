@@ -23,14 +23,14 @@ public class PictureController : MonoBehaviour, IAlterable
 
     void Awake()
     {
-        // The bool cast uses Unity's object check, so a destroyed object also counts as missing.
-        if (!(bool)money)
+        // The implicit bool check uses Unity's object check, so a destroyed object also counts as missing.
+        if (!money)
         {
             Debug.LogError("No money attached to the PictureController");
         }
 
 
-        if (!(bool)groundCheck)
+        if (!groundCheck)
         {
             Debug.LogError("GroundCheck is not set in PictureController");
         }
